@@ -1,0 +1,269 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms.VisualStyles;
+
+namespace QUAREMEX.ControlEx
+{
+    /// <summary>
+    ///define a GroupBox with a checkbox.
+    /// </summary>
+    [ToolboxBitmap(typeof(CheckGroupBox), "CheckGroupBox.bmp")]
+    public class CheckGroupBox : GroupBox
+    {
+        /// <summary>
+        /// is the child controls disable when unchecked
+        /// </summary>
+        private bool _autoEnabledState = true;
+
+        /// <summary>
+        /// the area of check box
+        /// </summary>
+        private const int _checkPaneWidth = 13;
+
+        /// <summary>
+        /// a bool to show the if it is clicked.
+        /// </summary>
+        private bool _checked;
+
+
+        /// <summary>
+        /// a state to show the check box.
+        /// </summary>
+        private CheckState _checkState;
+
+        /// <summary>
+        /// the drawing bound of check box.
+        /// </summary>
+        private Rectangle _checkBoxRect = new Rectangle(9, 0, CheckGroupBox._checkPaneWidth, CheckGroupBox._checkPaneWidth);
+
+        /// <summary>
+        /// the checkbox state
+        /// </summary>
+        private System.Windows.Forms.VisualStyles.CheckBoxState _checkBoxState = CheckBoxState.UncheckedNormal;
+
+        /// <summary>
+        /// the vertical text.
+        /// </summary>
+        private string _vText;
+
+        /// <summary>
+        /// a bool indicate if the text should be recalculated
+        /// </summary>
+        private bool _calc = true;
+
+
+        /// <summary>
+        /// Occurs whenever the Checked property of the CheckBox is changed.
+        /// </summary>
+        [Description("Occurs whenever the Checked property of the CheckBox is changed.")]
+        public event EventHandler CheckedChanged;
+
+        /// <summary>
+        /// Occurs whenever the CheckState property of the CheckBox is changed.
+        /// </summary>
+        [Description("Occurs whenever the CheckState property of the CheckBox is changed.")]
+        public event EventHandler CheckStateChanged;
+
+        /// <summary>
+        /// Indicates whether the component is checked or not.
+        /// </summary>
+        [Description("Indicates whether the component is checked or not.")]
+        [Category("Appearance")]
+        public bool Checked
+        {
+            // Checked is derived from the tri-state value, so an Indeterminate state also reads as
+            // checked.
+            get { return (_checkState != System.Windows.Forms.CheckState.Unchecked); }
+            set
+            {
+                // The comparison uses _checked rather than the getter, and the CheckState setter
+                // below refreshes _checked, so the lines after it see the new value.
+                if (value != _checked)
+                {
+                    CheckState = (value ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
+                    // This runs after CheckState has updated _checked, so the normal glyph already
+                    // matches the new value.
+                    _checkBoxState = (_checked ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+                    if (_autoEnabledState)
+                    {
+                        // Only direct children are switched; enabling a container is left to carry
+                        // over to its own contents.
+                        foreach (Control ctrl in Controls)
+                        {
+                            ctrl.Enabled = _checked;
+                        }
+                    }
+                    // Only the glyph area is repainted because the caption text does not change
+                    // when the box is ticked.
+                    Invalidate(_checkBoxRect);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Indicates the state of the component.
+        /// </summary>
+        [Description("Indicates the state of the component.")]
+        [Category("Appearance"), DefaultValue(CheckState.Checked)]
+        public CheckState CheckState
+        {
+            get
+            {
+                return _checkState;
+            }
+            set
+            {
+                // Setting the same state again raises no events.
+                if (value != _checkState)
+                {
+                    // The old checked flag is kept so that CheckedChanged fires only when the
+                    // state moves between unchecked and a checked or indeterminate state. Going
+                    // from Checked to Indeterminate raises CheckStateChanged alone.
+                    bool check = _checked;
+                    _checkState = value;
+                    _checked = (_checkState != CheckState.Unchecked);
+                    if (check != _checked)
+                    {
+                        // CheckedChanged is raised before CheckStateChanged, so a handler of the
+                        // second event already sees both values updated.
+                        if (CheckedChanged != null)
+                            CheckedChanged(this, new EventArgs());
+
+                    }
+
+                    if (CheckStateChanged != null)
+                        CheckStateChanged(this, new EventArgs());
+                }
+            }
+        }
+
+        /// <summary>
+        /// if the child controls should be auto disabled when unchecked.
+        /// </summary>
+        [Description("Determines if child controls of the GroupBox are disabled when unchecked,and child controls of the GroupBox are enabled when checked")]
+        [Category("Appearance"), DefaultValue(true)]
+        public bool AutoEnabledState
+        {
+            get { return _autoEnabledState; }
+            set { _autoEnabledState = value; }
+        }
+
+
+        protected override void  OnControlAdded(ControlEventArgs e)
+        {
+ 	        base.OnControlAdded(e);
+
+            // A control added while the box is unticked starts disabled, matching the controls
+            // already inside.
+            if (_autoEnabledState)
+            {
+                e.Control.Enabled = _checked;
+            }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            _calc = true;
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            // The "| 1" binds after the subtraction and forces an odd height. For example, a 17 px
+            // font gives 12 | 1 = 13.
+            _checkBoxRect.Height = Font.Height - 5 | 1;
+            _calc = true;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            // A click inside the glyph and caption area toggles the box and skips the base
+            // handler; clicks elsewhere behave as on a normal GroupBox.
+            if (_checkBoxRect.Contains(e.Location))
+                Checked = !_checked;
+            else
+                base.OnMouseUp(e);
+        }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            _checkBoxState = (_checked ? CheckBoxState.CheckedHot : CheckBoxState.UncheckedHot);
+            Invalidate(_checkBoxRect);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            _checkBoxState = (_checked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal);
+            Invalidate(_checkBoxRect);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if(_checkBoxRect.Contains (e.Location))
+            {
+                _checkBoxState = (_checked ? CheckBoxState.CheckedPressed : CheckBoxState.UncheckedPressed);
+                Invalidate(_checkBoxRect);
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            // Very small sizes fall back to the plain GroupBox painting.
+            if ((this.Width > 10) && (this.Height > 10))
+            {
+                GroupBoxState GroupBoxState_enabled = (this.Enabled ? GroupBoxState.Normal : GroupBoxState.Disabled);
+                Color gbTextColor_enabled = (this.Enabled ? this.ForeColor :
+                    ControlPaint.Dark(this.BackColor));
+
+                // Set up GroupBox state
+                TextFormatFlags _format = TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.PreserveGraphicsTranslateTransform;
+                if (!this.ShowKeyboardCues) _format |= TextFormatFlags.HidePrefix;
+                if (this.RightToLeft == RightToLeft.Yes) _format |= TextFormatFlags.Right | TextFormatFlags.RightToLeft;
+
+                // The caption padding is measured only after a text or font change, because _calc
+                // is set there.
+                if (_calc)
+                {
+                    // modify the text to make is easy for understanding
+                    string t1 = " 01%^GJWIabdfgjkwi,:\"'`~-_}]?.>\\";
+                    // n1 is the average character width in whole pixels, taken over a mixed sample
+                    // of narrow and wide characters.
+                    int n1 = (int)e.Graphics.MeasureString(t1, this.Font).Width / t1.Length;
+                    // n2 is the number of spaces that cover the glyph width plus one more. With n1
+                    // = 6 this gives (13 + 6) / 6 = 3 spaces.
+                    int n2 = (_checkPaneWidth + n1) / n1;
+                    string spc = new string(' ', n2);
+                    // With empty text, _vText keeps its previous value, and it is null before any
+                    // text is set.
+                    if (!string.IsNullOrEmpty(Text))
+                    {
+                        _vText =  spc +Text;
+                        // The hit area is widened over the caption so that a click on the text
+                        // also toggles the box. The width is estimated from the average character
+                        // width, so it is not exact.
+                        _checkBoxRect.Width = _checkPaneWidth + Text.Length * n1;
+                    }
+                    _calc = false;
+                }
+                GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _vText, Font, _format, GroupBoxState_enabled);
+
+                // This centres the 13 px glyph vertically inside the font-derived height, clamped
+                // at 0 for small fonts.
+                int y = (_checkBoxRect.Height - _checkPaneWidth) / 2;
+                y = y < 0 ? 0 : y;
+                CheckBoxRenderer.DrawCheckBox(e.Graphics, new Point(_checkBoxRect.X,y), _checkBoxState);
+            }
+            else
+            {
+                base.OnPaint(e);
+                return;
+            }
+        }
+    }
+}
