@@ -414,7 +414,14 @@ namespace QUAREMEX.ControlEx
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
+            // The target is recorded before the base call, because under Mono the base call
+            // already moves the selection.
+            RecordWheelTarget(e);
             base.OnMouseWheel(e);
+        }
+
+        private void RecordWheelTarget(MouseEventArgs e)
+        {
             // The wheel moves one step and skips over separators. Wheeling up (positive delta)
             // moves toward index 0.
             int i,step;
