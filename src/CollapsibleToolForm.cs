@@ -37,7 +37,7 @@ namespace QUAREMEX.ControlEx
         /// When this property is true, it will not close but hide when user click the ControlBox
         /// </summary>
         [Category("Behavior")]
-        [Description("When this property is false, it will not close but hide when user click the ControlBox")]
+        [Description("When this property is true, it will not close but hide when user click the ControlBox")]
         public bool HideOnUserClose
         {
             get { return _hideOnUserClose; }

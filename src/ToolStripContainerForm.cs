@@ -29,7 +29,7 @@ namespace QUAREMEX.ControlEx
         }
 
         /// <summary>
-        /// Setting it puts the strip inside the form and sizes the client area to the strip.
+        /// Setting it sizes the client area to the strip and puts the strip inside the form.
         /// </summary>
         public ToolStrip ToolStrip
         {
@@ -43,8 +43,8 @@ namespace QUAREMEX.ControlEx
                 if (_toolStrip != null)
                 {
                     _toolStrip.Location = Point.Empty;
+                    this.ClientSize = _toolStrip.PreferredSize;
                     this.Controls.Add(_toolStrip);
-                    this.ClientSize = _toolStrip.Size;
                 }
             }
         }

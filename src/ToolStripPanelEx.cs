@@ -43,15 +43,12 @@ namespace QUAREMEX.ControlEx
                     _activeRect.Height = 23;
                 else
                     _activeRect.Width = 23;
-                // Bottom shifts the band up by 23 and Right left by 23; Left shifts it right by
-                // 23. Top keeps its origin.
+                // Bottom shifts the band up by 23 and Right left by 23, so the band lies inside
+                // the form. Top and Left keep their origin.
                 switch (this.Dock)
                 {
                     case DockStyle.Bottom:
                         _activeRect.Y -= 23;
-                        break;
-                    case DockStyle.Left:
-                        _activeRect.X += 23;
                         break;
                     case DockStyle.Right:
                         _activeRect.X -= 23;

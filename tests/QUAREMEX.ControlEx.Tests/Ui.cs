@@ -25,6 +25,20 @@ namespace QUAREMEX.ControlEx.Tests
             return form;
         }
 
+        /// <summary>
+        /// Pumps messages until the condition holds or two seconds have passed.
+        /// </summary>
+        public static bool Wait(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(2);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+
         public static void Mouse(Control control, string handler, int x, int y, int delta = 0)
         {
             MethodInfo method = typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
