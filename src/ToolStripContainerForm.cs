@@ -24,7 +24,6 @@ namespace QUAREMEX.ControlEx
         {
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.ShowInTaskbar = false;
-            this.ShowIcon = false;
             this.StartPosition = FormStartPosition.Manual;
         }
 
