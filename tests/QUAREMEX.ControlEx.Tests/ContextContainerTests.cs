@@ -16,35 +16,24 @@ namespace QUAREMEX.ControlEx.Tests
         }
 
         [Fact]
-        public void ShowOpensUnderTheControlAndSingleSelectClickCloses()
+        public void ShowOpensUnderTheControlAndOnlyASingleSelectClickCloses()
         {
             ListBox child;
             Button anchor = new Button();
             using (Ui.Show(anchor))
             using (ContextContainer drop = new ContextContainer(Content(out child)))
             {
-                drop.ContextMode = ContextMode.SingleSelect;
                 drop.Show(anchor);
                 Rectangle under = anchor.RectangleToScreen(anchor.ClientRectangle);
                 Assert.True(drop.Visible);
                 Assert.Equal(new Point(under.Left, under.Bottom), drop.Location);
 
                 Ui.Mouse(child, "OnMouseClick", 2, 2);
-                Assert.False(drop.Visible);
-            }
-        }
-
-        [Fact]
-        public void MultiSelectStaysOpenOnAClick()
-        {
-            ListBox child;
-            Button anchor = new Button();
-            using (Ui.Show(anchor))
-            using (ContextContainer drop = new ContextContainer(Content(out child)))
-            {
-                drop.Show(anchor);
-                Ui.Mouse(child, "OnMouseClick", 2, 2);
                 Assert.True(drop.Visible);
+
+                drop.ContextMode = ContextMode.SingleSelect;
+                Ui.Mouse(child, "OnMouseClick", 2, 2);
+                Assert.False(drop.Visible);
             }
         }
 
