@@ -78,26 +78,11 @@ namespace QUAREMEX.ControlEx
             get { return (_checkState != System.Windows.Forms.CheckState.Unchecked); }
             set
             {
-                // The comparison uses _checked rather than the getter, and the CheckState setter
-                // below refreshes _checked, so the lines after it see the new value.
+                // The comparison uses _checked rather than the getter; the CheckState setter
+                // refreshes _checked, the glyph and the child controls.
                 if (value != _checked)
                 {
                     CheckState = (value ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked);
-                    // This runs after CheckState has updated _checked, so the normal glyph already
-                    // matches the new value.
-                    _checkBoxState = (_checked ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
-                    if (_autoEnabledState)
-                    {
-                        // Only direct children are switched; enabling a container is left to carry
-                        // over to its own contents.
-                        foreach (Control ctrl in Controls)
-                        {
-                            ctrl.Enabled = _checked;
-                        }
-                    }
-                    // Only the glyph area is repainted because the caption text does not change
-                    // when the box is ticked.
-                    Invalidate(_checkBoxRect);
                 }
             }
         }
@@ -106,7 +91,7 @@ namespace QUAREMEX.ControlEx
         /// Indicates the state of the component.
         /// </summary>
         [Description("Indicates the state of the component.")]
-        [Category("Appearance"), DefaultValue(CheckState.Checked)]
+        [Category("Appearance"), DefaultValue(CheckState.Unchecked)]
         public CheckState CheckState
         {
             get
@@ -126,6 +111,20 @@ namespace QUAREMEX.ControlEx
                     _checked = (_checkState != CheckState.Unchecked);
                     if (check != _checked)
                     {
+                        // The normal glyph is set to match the new value.
+                        _checkBoxState = (_checked ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+                        if (_autoEnabledState)
+                        {
+                            // Only direct children are switched; enabling a container is left to carry
+                            // over to its own contents.
+                            foreach (Control ctrl in Controls)
+                            {
+                                ctrl.Enabled = _checked;
+                            }
+                        }
+                        // Only the glyph area is repainted because the caption text does not change
+                        // when the box is ticked.
+                        Invalidate(_checkBoxRect);
                         // CheckedChanged is raised before CheckStateChanged, so a handler of the
                         // second event already sees both values updated.
                         if (CheckedChanged != null)
@@ -239,8 +238,7 @@ namespace QUAREMEX.ControlEx
                     // = 6 this gives (13 + 6) / 6 = 3 spaces.
                     int n2 = (_checkPaneWidth + n1) / n1;
                     string spc = new string(' ', n2);
-                    // With empty text, _vText keeps its previous value, and it is null before any
-                    // text is set.
+                    // With empty text, _vText is null and the hit area is the glyph alone.
                     if (!string.IsNullOrEmpty(Text))
                     {
                         _vText =  spc +Text;
@@ -248,6 +246,11 @@ namespace QUAREMEX.ControlEx
                         // also toggles the box. The width is estimated from the average character
                         // width, so it is not exact.
                         _checkBoxRect.Width = _checkPaneWidth + Text.Length * n1;
+                    }
+                    else
+                    {
+                        _vText = null;
+                        _checkBoxRect.Width = _checkPaneWidth;
                     }
                     _calc = false;
                 }

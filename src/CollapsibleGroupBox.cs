@@ -307,17 +307,19 @@ namespace QUAREMEX.ControlEx
                     {
                         _vText = spc + Text;
                     }
+                    else
+                        _vText = null;
                     _calc = false;
                 }
                 GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _vText, Font, _format, GroupBoxState_enabled);
                 
                 // Draw toggle
-                Pen p1 = new Pen(new SolidBrush(Color.FromArgb(128,128,128)));
+                Pen p1 = new Pen(Color.FromArgb(128,128,128));
                 p1.Width = _toggleLineWidth;
                 p1.Alignment = PenAlignment.Inset;
                 e.Graphics.DrawRectangle(p1, _toggleRect);
                 
-                Pen p2 = new Pen(new SolidBrush(Color.Black));
+                Pen p2 = new Pen(Color.Black);
                 p2.Width = _toggleLineWidth;
                 p2.Alignment = PenAlignment.Inset;
                 // The horizontal bar is always drawn, making a minus sign. When collapsed, the

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 using Xunit;
 
@@ -20,9 +21,12 @@ namespace QUAREMEX.ControlEx.Tests
             Assert.True(child.Enabled);
             box.Checked = false;
             Assert.False(child.Enabled);
+            box.CheckState = CheckState.Checked;
+            Assert.True(child.Enabled);
 
             Assert.Equal(new[] { "CheckedChanged True", "CheckStateChanged Checked",
-                "CheckedChanged False", "CheckStateChanged Unchecked" }, raised);
+                "CheckedChanged False", "CheckStateChanged Unchecked",
+                "CheckedChanged True", "CheckStateChanged Checked" }, raised);
         }
 
         [Fact]
@@ -45,6 +49,7 @@ namespace QUAREMEX.ControlEx.Tests
         public void IndeterminateReadsAsCheckedWithoutCheckedChanged()
         {
             CheckGroupBox box = new CheckGroupBox();
+            Assert.False(TypeDescriptor.GetProperties(box)["CheckState"].ShouldSerializeValue(box));
             box.Checked = true;
             int checkedChanged = 0, stateChanged = 0;
             box.CheckedChanged += (s, e) => checkedChanged++;
