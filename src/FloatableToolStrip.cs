@@ -146,10 +146,15 @@ namespace QUAREMEX.ControlEx
 
                 _toolStripContainerForm.ToolStrip = this;
                 _toolStripContainerForm.Location = p;
-                _toolStripContainerForm.Show(this.Parent.Parent);
-                _aboutToFloat = false;
-                _isFloating = true;
+                // Moving the form may already have docked the strip into a listed panel.
+                if (this.Parent == _toolStripContainerForm)
+                {
+                    _toolStripContainerForm.Show(_originalParent.FindForm());
+                    _isFloating = true;
+                }
             }
+            // A release that does not float ends the grip drag too.
+            _aboutToFloat = false;
         }
 
         /// <summary>
@@ -216,6 +221,16 @@ namespace QUAREMEX.ControlEx
 
             _originalParent.ResumeLayout();
             _isFloating = false;
+        }
+
+        /// <summary>
+        /// A docked strip disposes its hidden floating form; a floating one is disposed with it.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _toolStripContainerForm != null && !_isFloating)
+                _toolStripContainerForm.Dispose();
+            base.Dispose(disposing);
         }
         #endregion
     }

@@ -62,10 +62,11 @@ namespace QUAREMEX.ControlEx.Tests
         public void FloatsDocksIntoAListedPanelAndReturnsOnCaptionDoubleClick()
         {
             ToolStripPanelEx left = new ToolStripPanelEx { Dock = DockStyle.Left };
+            ToolStripPanelEx right = new ToolStripPanelEx { Dock = DockStyle.Right };
             FloatableToolStrip strip = new FloatableToolStrip();
             strip.Items.Add("One");
-            strip.ToolStripPanelExList.Add(left);
-            using (Form form = Ui.Show(strip, left))
+            strip.ToolStripPanelExList.AddRange(new[] { left, right });
+            using (Form form = Ui.Show(strip, left, right))
             {
                 Rectangle grip = strip.GripRectangle;
                 Ui.Mouse(strip, "OnMouseDown", grip.X + 1, grip.Y + 2);
@@ -86,6 +87,15 @@ namespace QUAREMEX.ControlEx.Tests
                 floating.Location = new Point(floating.Left + 10, floating.Top);
                 Assert.False(strip.IsFloating);
                 Assert.Same(left, strip.Parent);
+
+                // Released outside its parent with the pointer on a listed panel: docked there.
+                Cursor.Position = right.PointToScreen(new Point(-5, 40));
+                Point release = strip.PointToClient(Cursor.Position);
+                Ui.Mouse(strip, "OnMouseDown", strip.GripRectangle.X + 1, strip.GripRectangle.Y + 2);
+                Ui.Mouse(strip, "OnMouseUp", release.X, release.Y);
+                Assert.False(strip.IsFloating);
+                Assert.Same(right, strip.Parent);
+                Assert.False(floating.Visible);
             }
         }
 
