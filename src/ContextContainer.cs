@@ -201,7 +201,7 @@ namespace QUAREMEX.ControlEx
         protected override void OnOpening(CancelEventArgs e)
         {
             // Opening is cancelled once the content is disposed.
-            if (_dropDownContent.IsDisposed || _dropDownContent.Disposing)
+            if (_dropDownContent == null || _dropDownContent.IsDisposed || _dropDownContent.Disposing)
             {
                 e.Cancel = true;
             }
@@ -242,6 +242,19 @@ namespace QUAREMEX.ControlEx
                 hHook = 0;
             }
             base.OnClosed(e);
+        }
+
+        /// <summary>
+        /// A drop-down disposed while open is not closed, so the hook is removed here as well.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (hHook != 0)
+            {
+                UnhookWindowsHookEx(hHook);
+                hHook = 0;
+            }
+            base.Dispose(disposing);
         }
 
         [DllImport("User32.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
