@@ -468,7 +468,9 @@ namespace QUAREMEX.ControlEx
                 e.DrawFocusRectangle();
                 // An index below 0 paints the edit area with the current Text, indented as if an
                 // image came first.
-                e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
+                Brush brush = new SolidBrush(e.ForeColor);
+                e.Graphics.DrawString(this.Text, e.Font, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
+                brush.Dispose();
             }
             else
             {
@@ -480,6 +482,7 @@ namespace QUAREMEX.ControlEx
                         Pen pen = new Pen(_separatorColor, _separatorWidth);
                         pen.DashStyle = _separatorStyle;
                         e.Graphics.DrawLine(pen, e.Bounds.Left + _separatorMargin, e.Bounds.Top + 2, e.Bounds.Right - _separatorMargin, e.Bounds.Top + 2);
+                        pen.Dispose();
                         // A separator row gets no background and no focus rectangle, so it never
                         // looks selected.
                         return;
@@ -518,6 +521,7 @@ namespace QUAREMEX.ControlEx
                         img = item.Image;
                     }
 
+                    Brush brush = new SolidBrush(textColor);
                     // Is use base style or not
                     if ((!item.BaseStyle) && (img != null))
                     {
@@ -526,17 +530,20 @@ namespace QUAREMEX.ControlEx
                         // The text is indented by the font height whether or not an image is
                         // drawn, so image and text-only items line up. The image itself is a
                         // square the size of the row.
-                        e.Graphics.DrawString(item.Text, textFont, new SolidBrush(textColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
+                        e.Graphics.DrawString(item.Text, textFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
                     }
                     else
-                        e.Graphics.DrawString(item.Text, textFont, new SolidBrush(textColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
+                        e.Graphics.DrawString(item.Text, textFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
+                    brush.Dispose();
                 }
                 else
                 {
                     e.DrawBackground();
                     e.DrawFocusRectangle();
                     // Plain objects are drawn without the indent, using their ToString text.
-                    e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds.Left, e.Bounds.Top + marginHeight);
+                    Brush brush = new SolidBrush(e.ForeColor);
+                    e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, brush, e.Bounds.Left, e.Bounds.Top + marginHeight);
+                    brush.Dispose();
                 }
             }
         }

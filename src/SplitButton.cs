@@ -172,6 +172,9 @@ namespace QUAREMEX.ControlEx
 
             // Every cached strip is Height pixels tall, so all of them must be rebuilt after a
             // resize.
+            foreach (Image part in new Image[] { _hotPart, _normalPart, _pressedPart, _disabledPart, _defaultPart, _backgroundImage })
+                if (part != null)
+                    part.Dispose();
             _hotPart = null;
             _normalPart = null;
             _pressedPart = null;
@@ -293,16 +296,18 @@ namespace QUAREMEX.ControlEx
 
                 RectangleF rect = new RectangleF(textRect.X, textRect.Y, textRect.Width, textRect.Height);
 
-                graphics.DrawString(this.Text, this.Font, new SolidBrush(foreColor), rect);
+                Brush brush = new SolidBrush(foreColor);
+                graphics.DrawString(this.Text, this.Font, brush, rect);
+                brush.Dispose();
 
                 // The seam strip for the main part goes over its last 4 pixels. For the split part
                 // it starts at the split's left edge.
                 x = _splitRect.Right - 4;
-                pen = new Pen(new SolidBrush(Color.DarkGray));
+                pen = new Pen(Color.DarkGray);
             }
             else
             {
-                pen = new Pen(new SolidBrush(Color.LightGray));
+                pen = new Pen(Color.LightGray);
                 if (_splitImage == null)
                     ButtonRenderer.DrawButton(graphics, _splitRect, false, _splitPartState);
                 else
@@ -351,6 +356,7 @@ namespace QUAREMEX.ControlEx
                 else
                     graphics.DrawImage(base.BackgroundImage, bkRect);
             }
+            graphics.Dispose();
             return bitmap;
         }
 
@@ -502,6 +508,8 @@ namespace QUAREMEX.ControlEx
             // Takes the middle column (x 4..7) of a 12-pixel-wide rendered button. This avoids
             // both of its side borders.
             graphics.DrawImage(bitmap, new Rectangle(0, 0, _partWidth, Height), new Rectangle(_partWidth, 0, _partWidth, Height), GraphicsUnit.Pixel);
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         private Bitmap BuildResourceBitMap(PushButtonState _splitPartState)

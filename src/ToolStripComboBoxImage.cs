@@ -189,6 +189,7 @@ namespace QUAREMEX.ControlEx
 						// Line sits 2 px below the top, inset by SeparatorMargin on each side; no
 						// background or focus rectangle is drawn.
 						e.Graphics.DrawLine(pen, e.Bounds.Left + _separatorMargin, e.Bounds.Top + 2, e.Bounds.Right - _separatorMargin, e.Bounds.Top + 2);
+						pen.Dispose();
 						return;
 					}
 
@@ -228,22 +229,26 @@ namespace QUAREMEX.ControlEx
 						image = item.Image;
 					}
 
+					Brush brush = new SolidBrush(fontColor);
 					// draw the image at the desired location
 					if (!item.BaseStyle && image != null)
 					{
 						// Image is a square of ItemHeight; text starts Font.Height + 2 px from the
 						// left edge in every branch.
 						e.Graphics.DrawImage(image, e.Bounds.Left, e.Bounds.Top, ComboBox.ItemHeight, ComboBox.ItemHeight);
-						e.Graphics.DrawString(item.Text, itemFont, new SolidBrush(fontColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+						e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
 					}
-					else e.Graphics.DrawString(item.Text, itemFont, new SolidBrush(fontColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+					else e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+					brush.Dispose();
 				}
 				else
 				{
 					// draw the intem normally
 					e.DrawBackground();
 					e.DrawFocusRectangle();
-					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds.Left, e.Bounds.Top + v);
+					Brush brush = new SolidBrush(e.ForeColor);
+					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, brush, e.Bounds.Left, e.Bounds.Top + v);
+					brush.Dispose();
 				}
 			}
 			else
@@ -251,7 +256,9 @@ namespace QUAREMEX.ControlEx
 				// no item, draw the current text
 				e.DrawBackground();
 				e.DrawFocusRectangle();
-				e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+				Brush brush = new SolidBrush(e.ForeColor);
+				e.Graphics.DrawString(this.Text, e.Font, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+				brush.Dispose();
 			}
 		}
 
