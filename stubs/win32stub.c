@@ -68,24 +68,51 @@ static int DoNotWaitAtExit(void *thread)
     return 0;
 }
 
-/* Attaches the calling thread to Mono for good and tells Mono not to wait for it at exit. */
-static void AttachToMono(void)
+/*
+ * Attaches the calling thread to Mono and tells Mono not to wait for it at exit. The thread then
+ * runs native code in a GC-safe region, so that Mono's garbage collector does not wait for it;
+ * the hook procedure's own wrapper leaves that region while the procedure runs. Returns Mono's
+ * thread, or NULL outside Mono.
+ */
+static void *AttachToMono(void **cookie, void **stackdata)
 {
     void *(*rootDomain)(void) = (void *(*)(void))dlsym(RTLD_DEFAULT, "mono_get_root_domain");
     void *(*attach)(void *) = (void *(*)(void *))dlsym(RTLD_DEFAULT, "mono_thread_attach");
     void (*setManage)(void *, int (*)(void *)) =
         (void (*)(void *, int (*)(void *)))dlsym(RTLD_DEFAULT, "mono_thread_set_manage_callback");
+    void *(*enterGcSafe)(void **) =
+        (void *(*)(void **))dlsym(RTLD_DEFAULT, "mono_threads_enter_gc_safe_region");
+    void *thread;
 
-    if (rootDomain != NULL && attach != NULL && setManage != NULL)
-        setManage(attach(rootDomain()), DoNotWaitAtExit);
+    if (rootDomain == NULL || attach == NULL || setManage == NULL || enterGcSafe == NULL)
+        return NULL;
+    thread = attach(rootDomain());
+    setManage(thread, DoNotWaitAtExit);
+    *cookie = enterGcSafe(stackdata);
+    return thread;
+}
+
+/* Leaves the GC-safe region and, for an unhooked hook's thread, detaches it from Mono. */
+static void DetachFromMono(void *thread, void *cookie, void **stackdata, int detach)
+{
+    void (*exitGcSafe)(void *, void **) =
+        (void (*)(void *, void **))dlsym(RTLD_DEFAULT, "mono_threads_exit_gc_safe_region");
+    void (*detachThread)(void *) = (void (*)(void *))dlsym(RTLD_DEFAULT, "mono_thread_detach");
+
+    if (thread == NULL || exitGcSafe == NULL || detachThread == NULL)
+        return;
+    exitGcSafe(cookie, stackdata);
+    if (detach)
+        detachThread(thread);
 }
 
 static void *WatchPointer(void *arg)
 {
     Hook *hook = (Hook *)arg;
     POINT last = { 0, 0 }, pt;
+    void *cookie = NULL, *stackdata = NULL;
+    void *thread = AttachToMono(&cookie, &stackdata);
 
-    AttachToMono();
     QueryPointer(&last);
     while (!hook->unhooked && !exiting)
     {
@@ -97,6 +124,7 @@ static void *WatchPointer(void *arg)
         }
     }
     /* At exit the hook stays listed, so only an unhooked one is freed. */
+    DetachFromMono(thread, cookie, &stackdata, hook->unhooked);
     if (hook->unhooked)
         free(hook);
     return NULL;
