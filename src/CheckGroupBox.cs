@@ -44,9 +44,9 @@ namespace QUAREMEX.ControlEx
         private System.Windows.Forms.VisualStyles.CheckBoxState _checkBoxState = CheckBoxState.UncheckedNormal;
 
         /// <summary>
-        /// the vertical text.
+        /// the caption, padded with spaces to leave room for the check box.
         /// </summary>
-        private string _vText;
+        private string _paddedText;
 
         /// <summary>
         /// a bool indicate if the text should be recalculated
@@ -216,45 +216,43 @@ namespace QUAREMEX.ControlEx
             // Very small sizes fall back to the plain GroupBox painting.
             if ((this.Width > 10) && (this.Height > 10))
             {
-                GroupBoxState GroupBoxState_enabled = (this.Enabled ? GroupBoxState.Normal : GroupBoxState.Disabled);
-                Color gbTextColor_enabled = (this.Enabled ? this.ForeColor :
-                    ControlPaint.Dark(this.BackColor));
+                GroupBoxState groupBoxState = (this.Enabled ? GroupBoxState.Normal : GroupBoxState.Disabled);
 
                 // Set up GroupBox state
-                TextFormatFlags _format = TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.PreserveGraphicsTranslateTransform;
-                if (!this.ShowKeyboardCues) _format |= TextFormatFlags.HidePrefix;
-                if (this.RightToLeft == RightToLeft.Yes) _format |= TextFormatFlags.Right | TextFormatFlags.RightToLeft;
+                TextFormatFlags format = TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.PreserveGraphicsTranslateTransform;
+                if (!this.ShowKeyboardCues) format |= TextFormatFlags.HidePrefix;
+                if (this.RightToLeft == RightToLeft.Yes) format |= TextFormatFlags.Right | TextFormatFlags.RightToLeft;
 
                 // The caption padding is measured only after a text or font change, because _calc
                 // is set there.
                 if (_calc)
                 {
                     // modify the text to make is easy for understanding
-                    string t1 = " 01%^GJWIabdfgjkwi,:\"'`~-_}]?.>\\";
-                    // n1 is the average character width in whole pixels, taken over a mixed sample
-                    // of narrow and wide characters.
-                    int n1 = (int)e.Graphics.MeasureString(t1, this.Font).Width / t1.Length;
-                    // n2 is the number of spaces that cover the glyph width plus one more. With n1
-                    // = 6 this gives (13 + 6) / 6 = 3 spaces.
-                    int n2 = (_checkPaneWidth + n1) / n1;
-                    string spc = new string(' ', n2);
-                    // With empty text, _vText is null and the hit area is the glyph alone.
+                    string sample = " 01%^GJWIabdfgjkwi,:\"'`~-_}]?.>\\";
+                    // charWidth is the average character width in whole pixels, taken over a mixed
+                    // sample of narrow and wide characters.
+                    int charWidth = (int)e.Graphics.MeasureString(sample, this.Font).Width / sample.Length;
+                    // spaceCount is the number of spaces that cover the glyph width plus one more.
+                    // With charWidth = 6 this gives (13 + 6) / 6 = 3 spaces.
+                    int spaceCount = (_checkPaneWidth + charWidth) / charWidth;
+                    string spaces = new string(' ', spaceCount);
+                    // With empty text, _paddedText is null and the hit area is the glyph alone.
                     if (!string.IsNullOrEmpty(Text))
                     {
-                        _vText =  spc +Text;
+                        _paddedText =  spaces +Text;
                         // The hit area is widened over the caption so that a click on the text
                         // also toggles the box. The width is estimated from the average character
                         // width, so it is not exact.
-                        _checkBoxRect.Width = _checkPaneWidth + Text.Length * n1;
+                        _checkBoxRect.Width = _checkPaneWidth + Text.Length * charWidth;
                     }
                     else
                     {
-                        _vText = null;
+                        _paddedText = null;
                         _checkBoxRect.Width = _checkPaneWidth;
                     }
                     _calc = false;
                 }
-                GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _vText, Font, _format, GroupBoxState_enabled);
+                GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _paddedText, Font, format, groupBoxState);
 
                 // This centres the 13 px glyph vertically inside the font-derived height, clamped
                 // at 0 for small fonts.

@@ -69,7 +69,7 @@ namespace QUAREMEX.ControlEx
         /// <summary>
         /// the text drawn after the toggle.
         /// </summary>
-        private string _vText;
+        private string _paddedText;
 
         /// <summary>
         /// a bool indicate if the text should be recalculated
@@ -80,7 +80,7 @@ namespace QUAREMEX.ControlEx
         /// <summary>
         /// the control which include the colllapsibleGroupBox
         /// </summary>
-        private Control _control = null;
+        private Control _parent = null;
 
 
         /// <summary>
@@ -184,20 +184,20 @@ namespace QUAREMEX.ControlEx
 
             // The parent is captured once at creation, and the handlers are detached when this box
             // is removed from that parent.
-            _control = Parent;
-            if (_control != null)
+            _parent = Parent;
+            if (_parent != null)
             {
                 CollapsedChanged += new EventHandler(CollapsibleGroupBox_CollapsedChanged);
-                _control.ControlRemoved += new ControlEventHandler(ctrl_ControlRemoved);
+                _parent.ControlRemoved += new ControlEventHandler(_parent_ControlRemoved);
             }
         }
 
-        void ctrl_ControlRemoved(object sender, ControlEventArgs e)
+        void _parent_ControlRemoved(object sender, ControlEventArgs e)
         {
             if (e.Control == this)
             {
                 CollapsedChanged -= new EventHandler(CollapsibleGroupBox_CollapsedChanged);
-                _control.ControlRemoved -= new ControlEventHandler(ctrl_ControlRemoved);
+                _parent.ControlRemoved -= new ControlEventHandler(_parent_ControlRemoved);
             }
         }
 
@@ -209,11 +209,11 @@ namespace QUAREMEX.ControlEx
             {
                 if (_collapsed)
                 {
-                    _control.Height -= _collapsedHeight;
+                    _parent.Height -= _collapsedHeight;
                 }
                 else
                 {
-                    _control.Height += _collapsedHeight;
+                    _parent.Height += _collapsedHeight;
                 }
             }
         }
@@ -285,55 +285,53 @@ namespace QUAREMEX.ControlEx
         {
             if ((this.Width > 10) && (this.Height > 10))
             {
-                GroupBoxState GroupBoxState_enabled = (this.Enabled ? GroupBoxState.Normal : GroupBoxState.Disabled);
-                Color gbTextColor_enabled = (this.Enabled ? this.ForeColor :
-                    ControlPaint.Dark(this.BackColor));
+                GroupBoxState groupBoxState = (this.Enabled ? GroupBoxState.Normal : GroupBoxState.Disabled);
 
                 // Set up GroupBox state
-                TextFormatFlags _format = TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.PreserveGraphicsTranslateTransform;
-                if (!this.ShowKeyboardCues) _format |= TextFormatFlags.HidePrefix;
-                if (this.RightToLeft == RightToLeft.Yes) _format |= TextFormatFlags.Right | TextFormatFlags.RightToLeft;
+                TextFormatFlags format = TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.PreserveGraphicsTranslateTransform;
+                if (!this.ShowKeyboardCues) format |= TextFormatFlags.HidePrefix;
+                if (this.RightToLeft == RightToLeft.Yes) format |= TextFormatFlags.Right | TextFormatFlags.RightToLeft;
 
                 if (_calc)
                 {
                     // modify the text to make is easy for understanding
-                    string t1 = " 01%^GJWIabdfgjkwi,:\"'`~-_}]?.>\\";
-                    int n1 = (int)e.Graphics.MeasureString(t1, this.Font).Width / t1.Length;
+                    string sample = " 01%^GJWIabdfgjkwi,:\"'`~-_}]?.>\\";
+                    int charWidth = (int)e.Graphics.MeasureString(sample, this.Font).Width / sample.Length;
                     // This pads one space more than the toggle needs, leaving a gap between the
                     // toggle and the caption.
-                    int n2 = (_toggleRect.Width + n1) / n1 + 1;
-                    string spc = new string(' ', n2 );
+                    int spaceCount = (_toggleRect.Width + charWidth) / charWidth + 1;
+                    string spaces = new string(' ', spaceCount );
                     if (!string.IsNullOrEmpty(Text))
                     {
-                        _vText = spc + Text;
+                        _paddedText = spaces + Text;
                     }
                     else
-                        _vText = null;
+                        _paddedText = null;
                     _calc = false;
                 }
-                GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _vText, Font, _format, GroupBoxState_enabled);
+                GroupBoxRenderer.DrawGroupBox(e.Graphics, new Rectangle(0, 0,Width, Height), _paddedText, Font, format, groupBoxState);
                 
                 // Draw toggle
-                Pen p1 = new Pen(Color.FromArgb(128,128,128));
-                p1.Width = _toggleLineWidth;
-                p1.Alignment = PenAlignment.Inset;
-                e.Graphics.DrawRectangle(p1, _toggleRect);
+                Pen borderPen = new Pen(Color.FromArgb(128,128,128));
+                borderPen.Width = _toggleLineWidth;
+                borderPen.Alignment = PenAlignment.Inset;
+                e.Graphics.DrawRectangle(borderPen, _toggleRect);
                 
-                Pen p2 = new Pen(Color.Black);
-                p2.Width = _toggleLineWidth;
-                p2.Alignment = PenAlignment.Inset;
+                Pen signPen = new Pen(Color.Black);
+                signPen.Width = _toggleLineWidth;
+                signPen.Alignment = PenAlignment.Inset;
                 // The horizontal bar is always drawn, making a minus sign. When collapsed, the
                 // vertical bar turns it into a plus.
-                e.Graphics.DrawLine(p2, _toggleRect.Left + _toggleLineWidth + 1, _toggleRect.Top + _toggleRect.Height / 2,
+                e.Graphics.DrawLine(signPen, _toggleRect.Left + _toggleLineWidth + 1, _toggleRect.Top + _toggleRect.Height / 2,
                                         _toggleRect.Right - _toggleLineWidth - 1, _toggleRect.Top + _toggleRect.Height / 2);
                 if (_collapsed)
                 {
-                    e.Graphics.DrawLine(p2, _toggleRect.Left + _toggleRect.Width / 2, _toggleRect.Top + _toggleLineWidth + 1,
+                    e.Graphics.DrawLine(signPen, _toggleRect.Left + _toggleRect.Width / 2, _toggleRect.Top + _toggleLineWidth + 1,
                                             _toggleRect.Left + _toggleRect.Width / 2, _toggleRect.Bottom - _toggleLineWidth - 1);
 
                 }
-                p1.Dispose();
-                p2.Dispose();
+                borderPen.Dispose();
+                signPen.Dispose();
             }
             else
             {
