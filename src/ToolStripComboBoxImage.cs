@@ -128,7 +128,7 @@ namespace QUAREMEX.ControlEx
 		{
 			bool up = e.Delta > 0;
 
-			ComboBoxImageItem cbii;
+			ComboBoxImageItem item;
 			int index; int step;
 			if (up)
 			{
@@ -143,14 +143,14 @@ namespace QUAREMEX.ControlEx
 			// At either end, or when the walk runs past the end, nextSelItem stays unchanged.
 			if (index > -1 && index < Items.Count)
 			{
-				cbii = Items[index] as ComboBoxImageItem;
+				item = Items[index] as ComboBoxImageItem;
 				// An item that is not a ComboBoxImageItem ends the walk and becomes the target.
-				while (cbii != null && cbii.IsSeparator)
+				while (item != null && item.IsSeparator)
 				{
 					index += step;
 					if (index > -1 && index < Items.Count)
 					{
-						cbii = Items[index] as ComboBoxImageItem;
+						item = Items[index] as ComboBoxImageItem;
 					}
 					else
 					{
@@ -170,7 +170,7 @@ namespace QUAREMEX.ControlEx
 		{
 			// Offset that puts text at the bottom of the row: bounds height 20 and font height 13
 			// draw text 7 px below the top.
-			int v = e.Bounds.Height - e.Font.Height;
+			int marginHeight = e.Bounds.Height - e.Font.Height;
 			// initialize variables
 			if (e.Index >= 0)
 			{
@@ -236,9 +236,9 @@ namespace QUAREMEX.ControlEx
 						// Image is a square of ItemHeight; text starts Font.Height + 2 px from the
 						// left edge in every branch.
 						e.Graphics.DrawImage(image, e.Bounds.Left, e.Bounds.Top, ComboBox.ItemHeight, ComboBox.ItemHeight);
-						e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+						e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
 					}
-					else e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+					else e.Graphics.DrawString(item.Text, itemFont, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
 					brush.Dispose();
 				}
 				else
@@ -247,7 +247,7 @@ namespace QUAREMEX.ControlEx
 					e.DrawBackground();
 					e.DrawFocusRectangle();
 					Brush brush = new SolidBrush(e.ForeColor);
-					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, brush, e.Bounds.Left, e.Bounds.Top + v);
+					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, brush, e.Bounds.Left, e.Bounds.Top + marginHeight);
 					brush.Dispose();
 				}
 			}
@@ -257,7 +257,7 @@ namespace QUAREMEX.ControlEx
 				e.DrawBackground();
 				e.DrawFocusRectangle();
 				Brush brush = new SolidBrush(e.ForeColor);
-				e.Graphics.DrawString(this.Text, e.Font, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + v);
+				e.Graphics.DrawString(this.Text, e.Font, brush, e.Bounds.Left + this.Font.Height + 2, e.Bounds.Top + marginHeight);
 				brush.Dispose();
 			}
 		}
