@@ -250,19 +250,18 @@ namespace QUAREMEX.ControlEx
         }
 
         /// <summary>
-        /// Here "what" is 1 for the main part and 0 for the split part. The parameters hide the
-        /// fields of the same name.
+        /// Here partIndex is 1 for the main part and 0 for the split part.
         /// </summary>
-        private void PaintPart(Graphics graphics, Rectangle _splitRect, PushButtonState _splitPartState, int what)
+        private void PaintPart(Graphics graphics, Rectangle partRect, PushButtonState partState, int partIndex)
         {
-            int x = _splitRect.X, y = _splitRect.Y;
-            Image image = PrepareImage(_splitPartState, what);
+            int x = partRect.X, y = partRect.Y;
+            Image image = PrepareImage(partState, partIndex);
             Pen pen;
             // This is the content area, inset 4 pixels on the left and top and 5 on the right and
             // bottom. For example, a 106x23 part gives a 98x14 area at (x+4, y+4).
-            Rectangle paintRect = new Rectangle(_splitRect.X + 4, _splitRect.Y + 4, _splitRect.Width - 9, _splitRect.Height - 9);
+            Rectangle paintRect = new Rectangle(partRect.X + 4, partRect.Y + 4, partRect.Width - 9, partRect.Height - 9);
 
-            if (what == 1)
+            if (partIndex == 1)
             {
                 Color foreColor = Enabled ? ForeColor : ControlPaint.Dark(BackColor);
 
@@ -283,7 +282,7 @@ namespace QUAREMEX.ControlEx
                 if (_backgroundImage == null)
                     _backgroundImage = BuildBackgroundImage(paintRect);
 
-                ButtonRenderer.DrawButton(graphics, _splitRect, _splitPartState);
+                ButtonRenderer.DrawButton(graphics, partRect, partState);
                 graphics.DrawImage(_backgroundImage, paintRect);
 
                 if (Image != null)
@@ -302,16 +301,16 @@ namespace QUAREMEX.ControlEx
 
                 // The seam strip for the main part goes over its last 4 pixels. For the split part
                 // it starts at the split's left edge.
-                x = _splitRect.Right - 4;
+                x = partRect.Right - _partWidth;
                 pen = new Pen(Color.DarkGray);
             }
             else
             {
                 pen = new Pen(Color.LightGray);
                 if (_splitImage == null)
-                    ButtonRenderer.DrawButton(graphics, _splitRect, false, _splitPartState);
+                    ButtonRenderer.DrawButton(graphics, partRect, false, partState);
                 else
-                    ButtonRenderer.DrawButton(graphics, _splitRect, _splitImage, CreatePaintRect(paintRect, _splitImage.Width, _splitImage.Height, ContentAlignment.MiddleCenter), false, _splitPartState);
+                    ButtonRenderer.DrawButton(graphics, partRect, _splitImage, CreatePaintRect(paintRect, _splitImage.Width, _splitImage.Height, ContentAlignment.MiddleCenter), false, partState);
             }
 
             // Copies the middle of a rendered button over the seam, so the border between the two
@@ -319,9 +318,9 @@ namespace QUAREMEX.ControlEx
             graphics.DrawImage(image, new Rectangle(x, y + 1, _partWidth, Height - 2), new Rectangle(0, 1, _partWidth, Height - 2), GraphicsUnit.Pixel);
             // The split part draws its line at the boundary, and the main part draws one pixel to
             // the left of it, so the two lines sit side by side.
-            graphics.DrawLine(pen, Width - _splitWidth - what, 4, Width - _splitWidth - what, Height - 5);
+            graphics.DrawLine(pen, Width - _splitWidth - partIndex, 4, Width - _splitWidth - partIndex, Height - 5);
             // The focus rectangle is drawn only around the main part's content area.
-            if (Focused && what == 1)
+            if (Focused && partIndex == 1)
             {
                 Pen focusPen = new Pen(Color.Black, 1);
                 focusPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
@@ -454,15 +453,15 @@ namespace QUAREMEX.ControlEx
         /// Returns the cached seam strip for a state, building it the first time that state is
         /// drawn. Any state without its own field shares _defaultPart.
         /// </summary>
-        private Image PrepareImage(PushButtonState _splitPartState, int what)
+        private Image PrepareImage(PushButtonState partState, int partIndex)
         {
             Bitmap bitmap;
-            switch (_splitPartState)
+            switch (partState)
             {
                 case PushButtonState.Normal:
                     if (_normalPart == null)
                     {
-                        bitmap = BuildResourceBitMap(_splitPartState);
+                        bitmap = BuildSourceBitmap(partState);
                         _normalPart = new Bitmap(_partWidth, Height);
                         BuildDestBitmap(_normalPart, bitmap);
                     }
@@ -470,7 +469,7 @@ namespace QUAREMEX.ControlEx
                 case PushButtonState.Hot:
                     if (_hotPart == null)
                     {
-                        bitmap = BuildResourceBitMap(_splitPartState);
+                        bitmap = BuildSourceBitmap(partState);
                         _hotPart = new Bitmap(_partWidth, Height);
                         BuildDestBitmap(_hotPart, bitmap);
                     }
@@ -478,7 +477,7 @@ namespace QUAREMEX.ControlEx
                 case PushButtonState.Pressed:
                     if (_pressedPart == null)
                     {
-                        bitmap = BuildResourceBitMap(_splitPartState);
+                        bitmap = BuildSourceBitmap(partState);
                         _pressedPart = new Bitmap(_partWidth, Height);
                         BuildDestBitmap(_pressedPart, bitmap);
                     }
@@ -486,7 +485,7 @@ namespace QUAREMEX.ControlEx
                 case PushButtonState.Disabled:
                     if (_disabledPart == null)
                     {
-                        bitmap = BuildResourceBitMap(_splitPartState);
+                        bitmap = BuildSourceBitmap(partState);
                         _disabledPart = new Bitmap(_partWidth, Height);
                         BuildDestBitmap(_disabledPart, bitmap);
                     }
@@ -494,7 +493,7 @@ namespace QUAREMEX.ControlEx
                 default:
                     if (_defaultPart == null)
                     {
-                        bitmap = BuildResourceBitMap(_splitPartState);
+                        bitmap = BuildSourceBitmap(partState);
                         _defaultPart = new Bitmap(_partWidth, Height);
                         BuildDestBitmap(_defaultPart, bitmap);
                     }
@@ -502,9 +501,9 @@ namespace QUAREMEX.ControlEx
             }
         }
 
-        private void BuildDestBitmap(Image _normalPart, Bitmap bitmap)
+        private void BuildDestBitmap(Image destination, Bitmap bitmap)
         {
-            Graphics graphics = Graphics.FromImage(_normalPart);
+            Graphics graphics = Graphics.FromImage(destination);
             // Takes the middle column (x 4..7) of a 12-pixel-wide rendered button. This avoids
             // both of its side borders.
             graphics.DrawImage(bitmap, new Rectangle(0, 0, _partWidth, Height), new Rectangle(_partWidth, 0, _partWidth, Height), GraphicsUnit.Pixel);
@@ -512,14 +511,14 @@ namespace QUAREMEX.ControlEx
             bitmap.Dispose();
         }
 
-        private Bitmap BuildResourceBitMap(PushButtonState _splitPartState)
+        private Bitmap BuildSourceBitmap(PushButtonState partState)
         {
             // Three strips wide, so the middle strip is pure button face between the left and
             // right edges.
             Bitmap bitmap = new Bitmap(_partWidth * 3, Height);
             Graphics graphics = Graphics.FromImage(bitmap);
             Rectangle rect = new Rectangle(0, 0, bitmap.Width, Height);
-            ButtonRenderer.DrawButton(graphics, rect, false, _splitPartState);
+            ButtonRenderer.DrawButton(graphics, rect, false, partState);
             graphics.Dispose();
             return bitmap;
         }
