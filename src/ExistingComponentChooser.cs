@@ -59,43 +59,43 @@ namespace QUAREMEX.ControlEx
         {
             get
             {
-                List<ToolStripPanelEx> resauts = new List<ToolStripPanelEx>();
+                List<ToolStripPanelEx> results = new List<ToolStripPanelEx>();
 
                 if (lbSelected.Items.Count > 0)
                 {
-                    foreach (ToolStripPanelEx obj in _srcComponentList)
+                    foreach (ToolStripPanelEx panel in _srcComponentList)
                     {
-                        if (lbSelected.Items.Contains(obj.Name))
+                        if (lbSelected.Items.Contains(panel.Name))
                         {
-                            resauts.Add(obj);
+                            results.Add(panel);
                         }
                     }
                 }
 
-                return resauts;
+                return results;
             }
         }
 
         private void InitialSettings()
         {
-            foreach (ToolStripPanelEx obj in _srcComponentList)
+            foreach (ToolStripPanelEx panel in _srcComponentList)
             {
                 // Names already selected are kept off the Available list.
-                if (!lbSelected.Items.Contains(obj.Name))
-                    lbAvaiable.Items.Add(obj.Name);
+                if (!lbSelected.Items.Contains(panel.Name))
+                    lbAvaiable.Items.Add(panel.Name);
             }
         }
 
         #region Constructors
-        public ExistingComponentChooser(List<ToolStripPanelEx> toolStripPanls)
+        public ExistingComponentChooser(List<ToolStripPanelEx> toolStripPanels)
         {
             InitializeComponent();
 
-            if (toolStripPanls != null)
+            if (toolStripPanels != null)
             {
-                foreach (ToolStripPanelEx obj in toolStripPanls)
+                foreach (ToolStripPanelEx panel in toolStripPanels)
                 {
-                    lbSelected.Items.Add(obj.Name);
+                    lbSelected.Items.Add(panel.Name);
                 }
             }
         }

@@ -169,18 +169,18 @@ namespace QUAREMEX.ControlEx
             Point p;
             GetCursorPos(out p); //NOTE: Cursor.Position also refer the cursor's location
 
-            foreach (ToolStripPanelEx obj in _toolStripPanelExList)
+            foreach (ToolStripPanelEx panel in _toolStripPanelExList)
             {
-                if (obj.ActiveRect.Contains(obj.PointToClient(p)))
+                if (panel.ActiveRect.Contains(panel.PointToClient(p)))
                 {
                     _toolStripContainerForm.Controls.Remove(this);
-                    obj.SuspendLayout();
+                    panel.SuspendLayout();
 
                     this.Dock = DockStyle.None;
                     this.Anchor = AnchorStyles.Top | AnchorStyles.Left;
-                    obj.Controls.Add(this);
+                    panel.Controls.Add(this);
 
-                    obj.ResumeLayout();
+                    panel.ResumeLayout();
                     _toolStripContainerForm.Hide();
                     _isFloating = false;
                     _parentChanged = false;
