@@ -1,12 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Design;
-using System.ComponentModel.Design;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Reflection.Emit;
-using System.Windows.Forms.Design;
-using System.Windows.Forms.VisualStyles;
 using System.Windows.Forms;
 
 //Just making a light weight extended version of .net toolstrip panel
